@@ -219,7 +219,7 @@ public class AnalyticsManager
 		Debug.Log("GA: Trying to send Progression Event");
 		
 		// Progression is reported only for Story mode.
-		if (eventData.GameMode != GameManager.GameMode.Story)
+		if (eventData.GameMode != GameManager.GameMode.STORY)
 		{
 			Debug.Log("GA: GameMode is not story. Aborting progression event.");
 			return;
