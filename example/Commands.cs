@@ -47,6 +47,8 @@ public static class Commands
                 PlayerLoop.Run(seconds);
                 return Status();
             case "end" when game.state == GameManager.GameState.GAME:
+                // A lost tank stops, and the run ends.
+                game.Player.DisableFunctions(true);
                 game.EndGame();
                 break;
             case "pause": game.Pause(); break;

@@ -136,12 +136,13 @@ public class AnalyticsManager
 			CheckpointsPassed = PlayerData.currentCheckpointsInaRow,
 		};
 		
-		// The requested event type is always replaced: a lifetime count of 1 or less gives
-		// FirstGameEnd, anything else GameEnd.
-		if (PlayerData.TotalStatistics.gamesPlayed <= 1)
-			eventData.EventType = AnalyticsEventType.FirstGameEnd;
-		else
-			eventData.EventType = AnalyticsEventType.GameEnd;
+		// A game end's type follows the lifetime count: 1 or less gives FirstGameEnd, anything
+		// else GameEnd. Other event types stay as requested.
+		if (eventType == AnalyticsEventType.GameEnd || eventType == AnalyticsEventType.FirstGameEnd)
+			if (PlayerData.TotalStatistics.gamesPlayed <= 1)
+				eventData.EventType = AnalyticsEventType.FirstGameEnd;
+			else
+				eventData.EventType = AnalyticsEventType.GameEnd;
 			
 		return eventData;
 	}

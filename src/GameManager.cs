@@ -199,6 +199,7 @@ public class GameManager : PersistentSingleton<GameManager>
             CurrentDate = MyUtils.DateToString(System.DateTime.Now);
 
             InputManager.Unlock();
+            Player.DisableFunctions(false);
 
             if (state == GameState.MENU || state == GameState.TUTORIAL)
             {

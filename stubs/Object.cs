@@ -77,7 +77,8 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object obj) => Tree(obj).keep = true;
 
-        public static T FindObjectOfType<T>() where T : Object => PlayerLoop.Active().OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => PlayerLoop.Active().OfType<T>().ToArray();
     }
 
     public class GameObject : Object

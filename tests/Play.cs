@@ -25,6 +25,10 @@ public abstract class Play : IDisposable
         return Commands.Launch(prefs);
     }
 
+    /// <summary>A save file holding the given PlayerData, as the game writes it.</summary>
+    protected static string Save(string playerData) =>
+        System.Text.Json.JsonSerializer.Serialize(new System.Collections.Generic.Dictionary<string, string> { ["PlayerData"] = playerData });
+
     protected static string Do(params string[] commands)
     {
         string status = null;
