@@ -456,6 +456,8 @@ public class GameManager : PersistentSingleton<GameManager>
     {
         PersistentSingleton<TransitionManager>.Instance.FadeIn(0);
         InitializePlayer();
+        // A restart from the pause screen arrives in state GAME, which StartGame would ignore.
+        state = GameState.SUMMARY;
         StartGame(Mode);
         Time.timeScale = 1;
         ScreenManager.HideScreen<MenuScreen>();
