@@ -561,6 +561,7 @@ public class GameManager : PersistentSingleton<GameManager>
     {
         PersistentSingleton<PlayerData>.Instance.SaveAllData();
         PlayerPrefs.SetString("SettingsData", settings.SerializeData());
+        PlayerPrefs.SetInt("SettingsDataVersion", SettingsData.Version);
     }
 
     public void UpdateResolution()
