@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games (GooglePlayGames): a sign-in and leaderboard service kept in memory.
 // Silent sign-in fails; an interactive sign-in succeeds for one local user. Reported scores are kept
-// per leaderboard, best per user, and score and user loads are answered from them, ranked.
+// per leaderboard, best per user, and score and user loads are answered from them, ranked; score
+// loads answer on the next frame, as a service's replies come later.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,9 +61,9 @@ namespace GooglePlayGames
             callback(true);
         }
 
-        public void LoadScores(string leaderboardID, Action<IScore[]> callback) =>
+        public void LoadScores(string leaderboardID, Action<IScore[]> callback) => PlayerLoop.replies.Add(() =>
             callback(boards.GetValueOrDefault(leaderboardID, new Dictionary<string, long>()).OrderByDescending(s => s.Value)
-                .Select((s, i) => (IScore)new PlayGamesScore { userID = s.Key, value = s.Value, rank = i + 1 }).ToArray());
+                .Select((s, i) => (IScore)new PlayGamesScore { userID = s.Key, value = s.Value, rank = i + 1 }).ToArray()));
 
         public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) =>
             callback(userIDs.Where(id => id == user.id).Select(id => (IUserProfile)user).ToArray());

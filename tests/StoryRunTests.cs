@@ -49,9 +49,11 @@ public class StoryRunTests : Play
         Assert.DoesNotContain("SummaryScreen", status);
         Assert.Equal(1, PlayerData.TotalStatistics.gamesPlayed);
         Assert.InRange(PlayerData.TotalStatistics.timePlayed, 7.9f, 8.1f);
-        Social.LoadScores("leaderboard_Tundra", scores => Assert.Equal(top, scores.Single().value));
+        long reported = 0;
+        Social.LoadScores("leaderboard_Tundra", scores => reported = scores.Single().value);
 
         Assert.Contains("SummaryScreen", Do("wait 2"));
+        Assert.Equal(top, reported);
     }
 
     [Fact]
