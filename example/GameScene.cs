@@ -64,7 +64,8 @@ public static class GameScene
         cameraScript.postProcessing = Make("PostProcessing", camera.transform);
         cameraScript.filmEffect = Make("FilmEffect", camera.transform);
 
-        Add<BackgroundGenerator>("Background").layers = Enumerable.Range(0, 3).Select(i => Make("Layer" + i)).ToArray();
+        var background = Add<BackgroundGenerator>("Background");
+        background.layers = Enumerable.Range(0, 3).Select(i => Make("Layer" + i, background.transform)).ToArray();
 
         var ground = Make("Ground");
         ground.layer = LayerMask.NameToLayer("GROUND");

@@ -22,18 +22,13 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, true);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var copy = Instantiate(original, parent, true);
-            var t = Tree(copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => Clone(original, parent, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
+            Clone(original, parent, t => { t.position = position; t.rotation = rotation; });
 
         /// <summary>Copies the original's hierarchy and its components' fields; references inside the original point at the copies.</summary>
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object
+        static T Clone<T>(T original, Transform parent, Action<Transform> place) where T : Object
         {
             var map = new Dictionary<Object, Object>();
             var root = Copy(Tree(original), map);
@@ -44,6 +39,7 @@ namespace UnityEngine
                             f.SetValue(c, mapped);
             if (parent) root.transform.SetParent(parent, false);
             else PlayerLoop.roots.Add(root);
+            place?.Invoke(root.transform);
             PlayerLoop.Wake(root);
             return (T)map[original];
         }
@@ -109,8 +105,9 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            bool was = activeSelf;
             activeSelf = value;
-            if (value) PlayerLoop.Wake(this);
+            if (value && !was) PlayerLoop.Wake(this);
         }
 
         public bool CompareTag(string t) => tag == t;
