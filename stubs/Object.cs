@@ -123,7 +123,6 @@ namespace UnityEngine
         internal override bool Dead => dead || gameObject.Dead;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
