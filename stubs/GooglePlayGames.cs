@@ -1,7 +1,8 @@
 // Stand-in for Google Play Games (GooglePlayGames): a sign-in and leaderboard service kept in memory.
-// Silent sign-in fails; an interactive sign-in succeeds for one local user. Reported scores are kept
-// per leaderboard, best per user, and score and user loads are answered from them, ranked; score
-// loads answer on the next frame, as a service's replies come later.
+// Silent sign-in fails; an interactive sign-in succeeds for one local user. Scores reported while
+// signed in are kept per leaderboard, best per user (a signed-out report fails), and score and user
+// loads are answered from them, ranked; score loads answer on the next frame, as a service's replies
+// come later.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +57,7 @@ namespace GooglePlayGames
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
+            if (!user.authenticated) { callback(false); return; }
             if (!boards.TryGetValue(board, out var scores)) boards[board] = scores = new Dictionary<string, long>();
             scores[user.id] = Math.Max(score, scores.GetValueOrDefault(user.id));
             callback(true);

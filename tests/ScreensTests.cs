@@ -9,13 +9,15 @@ public class ScreensTests : Play
     public void SigningInShowsTheRankedScoresOfEachLevel()
     {
         Launch();
-        Do("play", "wait 8", "end", "wait 2");
         Assert.Contains("leaderboard=facebookButton", Do("scores"));
         Assert.Equal(SocialStatus.LoggedOut, PlayerData.Instance.SocialStatus);
 
         Assert.Contains("leaderboard=waitingSpinner", Do("login"));
         Assert.Equal(SocialStatus.LoggedIn, PlayerData.Instance.SocialStatus);
-        Assert.Contains("leaderboard=1.Player:" + PlayerData.Instance.TopDistance[Level.Tundra] + "*", Do("wait 2.1"));
+        Assert.Contains("leaderboard=NoScoresParent", Do("wait 2.1"));
+
+        Do("back", "play", "wait 8", "end", "wait 2");
+        Assert.Contains("leaderboard=1.Player:" + PlayerData.Instance.TopDistance[Level.Tundra] + "*", Do("scores"));
 
         Assert.Contains("leaderboard=NoScoresParent", Do("level 1", "wait 0"));
         Assert.Contains("leaderboard=1.Player:", Do("level 0", "collection 1", "wait 0"));
@@ -34,6 +36,7 @@ public class ScreensTests : Play
     public void OneScoreRequestAtATime()
     {
         Launch();
+        PersistentSingleton<SocialManager>.Instance.LogIn();
         Do("play", "wait 8", "end", "scores", "login", "wait 2");
         var waiting = typeof(ScoresScreen).GetField("waitingForScores", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
         while (!(bool)waiting.GetValue(Scores)) PlayerLoop.Frame();

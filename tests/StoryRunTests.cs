@@ -42,6 +42,7 @@ public class StoryRunTests : Play
     public void EndingARunCountsTheGameAndSubmitsTheTopDistance()
     {
         Launch();
+        PersistentSingleton<SocialManager>.Instance.LogIn();
         Do("play", "wait 8");
         int top = PlayerData.Instance.TopDistance[Level.Tundra];
         var status = Do("end");
