@@ -117,7 +117,7 @@ namespace UnityEngine
             set
             {
                 path = value;
-                values = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
+                values = File.Exists(path) && new FileInfo(path).Length > 0 ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
             }
         }
 
