@@ -139,6 +139,8 @@ public static class Commands
             "bubbles=\"" + Texts(ScreenManager.GetScreen<SpeechBubblesScreen>().GetComponentsInChildren<Text>()) + "\"",
             "res=" + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height,
             "settings=" + game.settings.SerializeData(),
+            "camera=" + string.Join(",", new[] { CameraScript.Instance.postProcessing, CameraScript.Instance.filmEffect }.Where(e => e.activeSelf).Select(e => e.name)),
+            "layers=" + UnityEngine.Object.FindObjectOfType<BackgroundGenerator>().layers.Count(l => l.activeSelf),
             "launches=" + PlayerPrefs.GetInt("TimesLaunched"),
         };
         if (game.IsBoosterActive) parts.Add("booster=" + game.BoosterTimer);

@@ -20,6 +20,11 @@ public class CameraScript : MonoBehaviour
         Instance = this;
     }
 
+    void Start()
+    {
+        ApplySettings();
+    }
+
     void Update()
     {
         if (mode == CameraMode.Game && GameManager.Instance.Player)

@@ -87,6 +87,14 @@ public class BoosterSkinSettingsTests : Play
     }
 
     [Fact]
+    public void TheReloadedSceneOfARestartShowsTheCameraEffectsOfTheSettings()
+    {
+        Launch();
+        Do("play", "wait 1");
+        Assert.Contains("settings=1,1,2,0 camera=PostProcessing layers=3 ", Do("restart"));
+    }
+
+    [Fact]
     public void SettingsRoundTripOnlyWithinTheirVersion()
     {
         var settings = new SettingsData();
