@@ -36,10 +36,9 @@ public static class Commands
         float seconds;
         switch (words[0])
         {
-            case "play":
-            case "endless":
+            case "play" or "endless" when ScreenManager.GetScreen<IntroScreen>().IsVisible || ScreenManager.GetScreen<MenuScreen>().IsVisible:
                 // The play button hides the screen it stands on and starts the run.
-                foreach (var screen in new UIScreen[] { ScreenManager.GetScreen<IntroScreen>(), ScreenManager.GetScreen<MenuScreen>(), ScreenManager.GetScreen<SummaryScreen>() })
+                foreach (var screen in new UIScreen[] { ScreenManager.GetScreen<IntroScreen>(), ScreenManager.GetScreen<MenuScreen>() })
                     if (screen.IsVisible) screen.Hide();
                 game.StartGame(words[0] == "play" ? GameManager.GameMode.STORY : GameManager.GameMode.ENDLESS);
                 break;
@@ -95,7 +94,7 @@ public static class Commands
                 ScreenManager.GetScreen<ScoresScreen>().SetTopTab(collection);
                 break;
             case "back": ScreenManager.Instance.Back(); break;
-            case "map" when Enum.TryParse(arg, out Level mapLevel):
+            case "map" when Enum.TryParse(arg, out Level mapLevel) && Enum.IsDefined(mapLevel):
                 var map = ScreenManager.GetScreen<MenuScreen>().GetComponentInChildren<SimplifiedMapPanel>();
                 map.Refresh(mapLevel);
                 note = "map " + string.Join(" ", map.GetComponentsInChildren<MapCheckpoint>().Select(c =>
