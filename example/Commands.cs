@@ -11,7 +11,7 @@ public static class Commands
 {
     public const string Usage = "commands: play | endless | wait S | end | pause | resume | resume-slow S | restart | menu | booster | "
         + "skin TYPE | press | rider TYPE | visual | post | background | film | achieve TYPE | scores | login | level N | "
-        + "collection N | back | map LEVEL | streak TEXT | taunt | quit";
+        + "collection N | back | map LEVEL | select LEVEL | streak TEXT | taunt | quit";
 
     static bool skinPreviewed;
 
@@ -95,11 +95,12 @@ public static class Commands
                 break;
             case "back": ScreenManager.Instance.Back(); break;
             case "map" when Enum.TryParse(arg, out Level mapLevel) && Enum.IsDefined(mapLevel):
-                var map = ScreenManager.GetScreen<MenuScreen>().GetComponentInChildren<SimplifiedMapPanel>();
-                map.Refresh(mapLevel);
-                note = "map " + string.Join(" ", map.GetComponentsInChildren<MapCheckpoint>().Select(c =>
-                        c.CheckpointIndex + (c.unlockedState.activeSelf ? ":unlocked" : c.currentState.activeSelf ? ":current" : ":locked"))
-                    .Concat(map.GetComponentsInChildren<MapRoad>().Select(r => "road" + r.CheckpointIndex + ":" + r.fill.fillAmount.ToString("0.00", CultureInfo.InvariantCulture))));
+                ScreenManager.GetScreen<MenuScreen>().GetComponentInChildren<SimplifiedMapPanel>().Refresh(mapLevel);
+                note = Map();
+                break;
+            case "select" when ScreenManager.GetScreen<MenuScreen>().IsVisible && Enum.TryParse(arg, out Level selected) && Enum.IsDefined(selected):
+                ScreenManager.GetScreen<MenuScreen>().SelectLevel(selected);
+                note = Map();
                 break;
             case "streak" when arg != null && ScreenManager.GetScreen<StreakScreen>().IsVisible:
                 ScreenManager.GetScreen<StreakScreen>().DisplayStreak(arg);
@@ -115,6 +116,15 @@ public static class Commands
         return (note == null ? "" : note + "\n") + Status();
     }
 
+    /// <summary>The menu's map panel: its checkpoints' states and its roads' progress.</summary>
+    static string Map()
+    {
+        var map = ScreenManager.GetScreen<MenuScreen>().GetComponentInChildren<SimplifiedMapPanel>();
+        return "map " + string.Join(" ", map.GetComponentsInChildren<MapCheckpoint>().Select(c =>
+                c.CheckpointIndex + (c.unlockedState.activeSelf ? ":unlocked" : c.currentState.activeSelf ? ":current" : ":locked"))
+            .Concat(map.GetComponentsInChildren<MapRoad>().Select(r => "road" + r.CheckpointIndex + ":" + r.fill.fillAmount.ToString("0.00", CultureInfo.InvariantCulture))));
+    }
+
     static string Texts(IEnumerable<Component> shown) => string.Join("|", shown.Select(c => c.GetComponent<Text>().text));
 
     public static string Status()
@@ -125,7 +135,7 @@ public static class Commands
         var level = LevelManager.CurrentLevel;
         var parts = new List<string>
         {
-            "state=" + game.state, "mode=" + game.Mode,
+            "state=" + game.state, "mode=" + game.Mode, "level=" + level,
             "screens=" + string.Join(",", ScreenManager.Instance.screens.Where(s => s.IsVisible).Select(s => s.name)),
             "distance=" + PlayerData.currentDistance, "traveled=" + PlayerData.currentTraveledDistance,
             "checkpoint=" + data.CurrentLevelCheckpointIndex, "intel=" + PlayerData.intelCollected,

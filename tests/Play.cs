@@ -22,6 +22,8 @@ public abstract class Play : IDisposable
     protected string Launch(string save = null)
     {
         if (save != null) File.WriteAllText(prefs, save);
+        // A launch is a new process, whose level is the first.
+        LevelManager.CurrentLevel = Level.Tundra;
         return Commands.Launch(prefs);
     }
 

@@ -131,6 +131,23 @@ public class StoryRunTests : Play
     }
 
     [Fact]
+    public void AFinishedLevelUnlocksTheNextWhichIsThenChosenAndPlayedWhileALockedOneIsRefused()
+    {
+        Launch();
+        Do("play", "wait 35", "menu");
+        Assert.Contains("level=Tundra ", Do("select Industrial"));
+        var status = Do("select Swamp");
+        Assert.StartsWith("map 0:current 1:locked ", status);
+        Assert.Contains("level=Swamp ", status);
+
+        // Swamp's first checkpoint stands at 80, Tundra's at 60.
+        Assert.Contains("checkpoint=0 intel=0 ", Do("play", "wait 7"));
+        Assert.Contains("checkpoint=1 intel=10 ", Do("wait 3"));
+        Assert.Equal(5, PlayerData.Instance.CheckpointIndex[Level.Tundra]);
+        Assert.Equal(300, PlayerData.Instance.TopDistance[Level.Tundra]);
+    }
+
+    [Fact]
     public void AfterTheLastCheckpointTheRunIsEndlessAndNothingSpawnsBeyondIt()
     {
         Launch(Save("{\"CheckpointIndex\":{\"Tundra\":5}}"));
