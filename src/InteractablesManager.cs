@@ -79,13 +79,14 @@ public class InteractablesManager : Singleton<InteractablesManager>
         RaycastHit2D hit = Physics2D.Raycast(position3D, -Vector2.up, 100, 1 << LayerMask.NameToLayer("GROUND"));
         position = hit.point;
         angle = Utils.AngleBetween(Vector2.up, hit.normal);
+        bool firstHit = hit.collider;
 
-        // Only the second ray, half a unit further on, decides success; the position and angle
-        // come from the first ray.
+        // Both rays, the second half a unit further on, must hit the ground; the position and
+        // angle come from the first ray.
         position3D = new Vector3(distance + PlayerData.startDistance + 0.5f, CameraScript.Instance.transform.position.y + 50);
         hit = Physics2D.Raycast(position3D, -Vector2.up, 100, 1 << LayerMask.NameToLayer("GROUND"));
         Vector2 position2 = hit.point;
-        bool success = hit.collider;
+        bool success = firstHit && hit.collider;
 
         return success;
     }

@@ -112,6 +112,30 @@ public class StoryRunTests : Play
     }
 
     [Fact]
+    public void ACheckpointOverAGapInTheGroundWaitsForGroundUnderBothRays()
+    {
+        Launch();
+        Do("play");
+        // The first checkpoint stands 62 from the start: the ground stops 0.1 before it and goes
+        // on 0.2 after it, under the second ray only.
+        float x = PlayerData.startDistance + 62;
+        var ground = Object.FindObjectOfType<GroundGenerator>().GetComponent<BoxCollider2D>();
+        var (size, at) = (ground.size, ground.transform.position);
+        ground.size = new Vector2(100, 2);
+        ground.transform.position = new Vector3(x - 0.1f - 50, -1);
+        var beyond = new GameObject("GroundBeyond") { layer = ground.gameObject.layer };
+        beyond.transform.position = new Vector3(x + 0.2f + 50, -1);
+        beyond.AddComponent<BoxCollider2D>().size = new Vector2(100, 2);
+
+        Do("wait 4");
+        Assert.Empty(Object.FindObjectsOfType<Checkpoint>());
+
+        (ground.size, ground.transform.position) = (size, at);
+        Do("wait 0.1");
+        Assert.Equal(new Vector3(x, 0), Object.FindObjectsOfType<Checkpoint>().Single().transform.position);
+    }
+
+    [Fact]
     public void ASavedCheckpointIsWhereTheRunStartsTouchedBesideTheTank()
     {
         Launch(Save("{\"CheckpointIndex\":{\"Tundra\":2},\"TopDistance\":{\"Tundra\":130}}"));
