@@ -36,6 +36,8 @@ public class ScoresScreen : UIScreen
 
 	private bool isLoadingLeaderboards;
 
+	private Coroutine creatingLeaderboards;
+
 	private LeaderboardCollection selectedCollection;
 
 	private Level selectedLevel;
@@ -129,6 +131,12 @@ public class ScoresScreen : UIScreen
 	{
 		// Start up the LB container 
 		lbContainer.SetActive (true);
+
+		// A list still waiting on avatars for the previous selection stops here, so none of its
+		// rows reach the fresh list and the new selection's scores are not dropped.
+		if (creatingLeaderboards != null)
+			StopCoroutine(creatingLeaderboards);
+		isLoadingLeaderboards = false;
 
 		// Clear the lb list 
 		ClearLeaderboards();
@@ -350,7 +358,7 @@ public class ScoresScreen : UIScreen
 	private void OnScoresRecieved()
 	{
 		// Destroy & refresh the leaderboards
-		StartCoroutine(CreateLeaderboards());
+		creatingLeaderboards = StartCoroutine(CreateLeaderboards());
 
 		// Unsubscribe 
 		SocialManager.ScoresRecieved -= OnScoresRecieved;

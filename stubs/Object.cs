@@ -146,6 +146,9 @@ namespace UnityEngine
             if (PlayerLoop.Step(c)) PlayerLoop.coroutines.Add(c);
             return c;
         }
+
+        /// <summary>The player loop drops a coroutine that has no owner.</summary>
+        public void StopCoroutine(Coroutine routine) => routine.owner = null;
     }
 
     public class Transform : Component, IEnumerable

@@ -47,6 +47,20 @@ public class ScreensTests : Play
     }
 
     [Fact]
+    public void ATabChosenWhileTheRowsAwaitAnAvatarShowsItsOwnScoresOnly()
+    {
+        Launch();
+        PersistentSingleton<SocialManager>.Instance.LogIn();
+        Do("play", "wait 8", "end", "wait 2");
+        // The player's avatar has not loaded yet: Tundra's row waits up to 20 s for it.
+        typeof(GooglePlayGames.PlayGamesUserProfile).GetProperty("image").SetValue(Social.localUser, null);
+        Assert.EndsWith("leaderboard=waitingSpinner", Do("scores"));
+
+        Assert.EndsWith("leaderboard=NoScoresParent", Do("level 1"));
+        Assert.EndsWith("leaderboard=NoScoresParent", Do("wait 21"));
+    }
+
+    [Fact]
     public void BackHidesTheTopmostScreenThatTakesItAndHudScreensStayOffTheStack()
     {
         Launch();
