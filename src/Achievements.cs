@@ -124,9 +124,12 @@ public class Achievements : PersistentSingleton<Achievements> {
 				PlayerData.TotalStatistics.killedEnemiesTypes[EnemyManager.EnemyType.MINER_HELI];
 				break;
 		case AchievementType.DestroyTanks:
-			// Tank kills are derived as all kills minus heli kills; this nested call is clamped to
-			// the heli achievement's count, so above it more helis count as tanks.
-			value = (PlayerData.TotalStatistics.killedEnemies - GetAchievementCurrentValue(AchievementType.DestroyHelis));
+			// Tank kills are derived as all kills minus all heli kills, not the heli achievement's
+			// clamped progress.
+			value = (PlayerData.TotalStatistics.killedEnemies - (PlayerData.TotalStatistics.killedEnemiesTypes[EnemyManager.EnemyType.HELI] +
+				PlayerData.TotalStatistics.killedEnemiesTypes[EnemyManager.EnemyType.HELI_BULDOGER] +
+				PlayerData.TotalStatistics.killedEnemiesTypes[EnemyManager.EnemyType.MOVING_HELI] +
+				PlayerData.TotalStatistics.killedEnemiesTypes[EnemyManager.EnemyType.MINER_HELI]));
 			break;
 		case AchievementType.Jump:
                 value = PlayerData.TotalStatistics.jumpsOnEnemies;

@@ -33,9 +33,9 @@ public class AchievementsStreaksTests : Play
         var achievements = Achievements.Instance;
 
         Assert.Equal(500, achievements.GetAchievementCurrentValue(Type.Gunner));
-        // 35 heli kills count as the heli achievement's 30, so 60 - 30 are tank kills.
+        // The heli achievement's progress stops at its 30, yet all 35 heli kills leave 60 - 35 tank kills.
         Assert.Equal(30, achievements.GetAchievementCurrentValue(Type.DestroyHelis));
-        Assert.Equal(30, achievements.GetAchievementCurrentValue(Type.DestroyTanks));
+        Assert.Equal(25, achievements.GetAchievementCurrentValue(Type.DestroyTanks));
         Assert.Equal(10, achievements.GetAchievementCurrentValue(Type.Double));
         Assert.Equal(3, achievements.GetAchievementCurrentValue(Type.Triple));
         Assert.Equal(0, achievements.GetAchievementCurrentValue(Type.Sonic));
