@@ -114,7 +114,7 @@ public class ScreenManager : Singleton<ScreenManager>
 		// match.
 		var screen = Singleton<ScreenManager>.Instance.screens.FirstOrDefault(s => s is T);
 		// If no screen matches, this yields null.
-		return (T)System.Convert.ChangeType(screen, typeof(T));
+		return (T)screen;
 	}
 
 	/// <summary>

@@ -67,6 +67,7 @@ public class ScreensTests : Play
         Do("play", "skin Sniper", "scores");
         var screens = ScreenManager.Instance;
         Assert.Equal(Scores, screens.CurrentScreen);
+        Assert.Equal(screens.screens[0], ScreenManager.GetScreen<UIScreen>());
 
         Scores.ignoreBackButton = true;
         var status = Do("back");
