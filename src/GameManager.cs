@@ -79,7 +79,7 @@ public class GameManager : PersistentSingleton<GameManager>
             // Remaining booster time, built from the configured duration minus the time since the
             // last rewarded ad; with a 5 minute duration and 3:20 elapsed it gives 1:40, shown as
             // "01:40".
-            TimeSpan span = new TimeSpan(0, (int)GlobalSettings.BoosterDurationMinutes, 0) - DateTime.Now.Subtract(PersistentSingleton<PlayerData>.Instance.LastRewardedAdTime);
+            TimeSpan span = TimeSpan.FromMinutes(GlobalSettings.BoosterDurationMinutes) - DateTime.Now.Subtract(PersistentSingleton<PlayerData>.Instance.LastRewardedAdTime);
 
             // Minutes are floored from TotalMinutes so a span of 1.67 minutes reads as 01, and
             // Seconds holds only the seconds part of the span.
@@ -102,8 +102,14 @@ public class GameManager : PersistentSingleton<GameManager>
             Instance.InitializePlayer();
         }
 
-        // Added on every Awake that runs, so each GameManager Awake adds one more handler.
+        // Added on every Awake that runs; a copy that base.Awake destroys removes its own handler
+        // in OnDestroy.
         SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
     public void OnSceneLoaded(Scene scene, LoadSceneMode mode)

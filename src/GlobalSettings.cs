@@ -211,8 +211,7 @@ public class GlobalSettings : PersistentSingleton<GlobalSettings>
         minutesBeforeFirstAd = Single.Parse(settingsData["gs_ads_first_after_minutes"][0], CultureInfo.InvariantCulture);
         promoScreenInterval = Int32.Parse(settingsData["gs_ads_promo_interval"][0]);
         
-        // Parsed as an integer, so the sheet cannot give a fractional booster duration.
-        boosterDurationMinutes = Int32.Parse(settingsData["gs_booster_duration"][0]);
+        boosterDurationMinutes = Single.Parse(settingsData["gs_booster_duration"][0], CultureInfo.InvariantCulture);
         // The reward timer always matches the booster duration rather than its own inspector
         // value.
         rewardTimer = boosterDurationMinutes;
