@@ -85,7 +85,6 @@ public class InteractablesManager : Singleton<InteractablesManager>
         // angle come from the first ray.
         position3D = new Vector3(distance + PlayerData.startDistance + 0.5f, CameraScript.Instance.transform.position.y + 50);
         hit = Physics2D.Raycast(position3D, -Vector2.up, 100, 1 << LayerMask.NameToLayer("GROUND"));
-        Vector2 position2 = hit.point;
         bool success = firstHit && hit.collider;
 
         return success;
