@@ -284,8 +284,6 @@ public class AnalyticsManager
 			return;
 		}
 		
-		string key = eventName;
-		
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		// SurvivedTime is in seconds, so this value is seconds times 60; 90 seconds gives 5400.
 		parameters.Add(UNITY_PARAM_SURVIVED_TIME_OLD, eventData.SurvivedTime * 60f);
@@ -303,7 +301,7 @@ public class AnalyticsManager
 		parameters.Add(UNITY_PARAM_CHECKPOINT_INDEX, eventData.CheckpointIndex.ToString());
 		parameters.Add(UNITY_PARAM_CHECKPOINTS_PASSED, eventData.CheckpointsPassed);
 			
-		Analytics.CustomEvent(key, parameters);
+		Analytics.CustomEvent(eventName, parameters);
 	}
 	
 	#endregion
